@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class TileInputMouse : MonoBehaviour {
+
+    void Start() {
+        
+    }
+    
+
+    void Update() {
+
+    }
+}
