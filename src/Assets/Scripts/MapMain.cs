@@ -59,9 +59,10 @@ public class MapMain : MonoBehaviour {
 		yield return StartCoroutine (RenderMap ());
 
 		TutorialManager.StartTutorial (mapModel.Tutorial);
-		UIMain.Instance.FadeIn ();
-
-		UIMain.Instance.SetPersistentUnit (playerManager.Players [0].Units [0]);
+		if (UIMain.Instance != null) {
+			UIMain.Instance.FadeIn ();
+			UIMain.Instance.SetPersistentUnit (playerManager.Players [0].Units [0]);
+		}
 		DisplayInfoAtCursor ();
 
 		if (cursor.GetComponent<CursorInput> () != null) {

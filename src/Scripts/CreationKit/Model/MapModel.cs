@@ -50,6 +50,7 @@ public class MapModel {
 	public static MapModel LoadFromFile(string filename) {
 		XmlSerializer serializer = new XmlSerializer(typeof(MapModel));
 		UnityEngine.TextAsset asset = (UnityEngine.TextAsset)UnityEngine.Resources.Load("Xml/Maps/" + filename);
+		if (asset == null) throw new FileNotFoundException("Xml/Maps/" + filename);
 		using (MemoryStream reader = new MemoryStream(asset.bytes)) {
 			using (var file = new XmlTextReader(reader)) {
 				file.XmlResolver = null;
@@ -62,6 +63,7 @@ public class MapModel {
 		XmlSerializer serializer = new XmlSerializer(typeof(MapModel));
 		UnityEngine.Debug.Log(filename);
 		UnityEngine.TextAsset asset = (UnityEngine.TextAsset)UnityEngine.Resources.Load("Xml/Maps/" + filename);
+		if (asset == null) throw new FileNotFoundException("Xml/Maps/" + filename);
 		UnityEngine.Debug.Log(asset);
 		using (MemoryStream reader = new MemoryStream(asset.bytes)) {
 			using (var file = new XmlTextReader(reader)) {

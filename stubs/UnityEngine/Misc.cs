@@ -1,0 +1,132 @@
+// Stands in for the Unity engine (written from this project's calls): input, screen, camera, art, audio, animator.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+
+namespace UnityEngine {
+
+	public enum KeyCode {
+		None, Backspace, Tab, Return, Escape, Space, Delete,
+		Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+		A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+		UpArrow, DownArrow, RightArrow, LeftArrow,
+		RightShift, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
+		Mouse0, Mouse1, Mouse2
+	}
+
+	public static class Input {
+		static HashSet<KeyCode> held = new HashSet<KeyCode> (), was = new HashSet<KeyCode> (), down = new HashSet<KeyCode> (), up = new HashSet<KeyCode> ();
+		static Vector3? mouse;
+
+		public static void SetKey (KeyCode key, bool isDown) { if (isDown) held.Add (key); else held.Remove (key); }
+		public static void SetMouseButton (int button, bool isDown) { SetKey (KeyCode.Mouse0 + button, isDown); }
+		public static Vector3 mousePosition {
+			get { return mouse ?? new Vector3 (Screen.width / 2, Screen.height / 2, 0); }
+			set { mouse = value; }
+		}
+
+		public static bool GetKey (KeyCode key) { return held.Contains (key); }
+		public static bool GetKeyDown (KeyCode key) { return down.Contains (key); }
+		public static bool GetKeyUp (KeyCode key) { return up.Contains (key); }
+		public static bool GetMouseButtonDown (int button) { return GetKeyDown (KeyCode.Mouse0 + button); }
+
+		internal static void Edges () {
+			down = new HashSet<KeyCode> (held.Except (was));
+			up = new HashSet<KeyCode> (was.Except (held));
+			was = new HashSet<KeyCode> (held);
+		}
+		internal static void Reset () {
+			held.Clear ();
+			Edges ();
+			Edges ();
+			mouse = null;
+		}
+	}
+
+	public static class Screen {
+		public static int width { get { return 1280; } }
+		public static int height { get { return 720; } }
+	}
+
+	public class Camera : Behaviour {
+		public float orthographicSize = 5;
+
+		public static Camera main { get {
+			return Object.FindObjectsOfType<Camera> ().FirstOrDefault (c => c.enabled && c.CompareTag ("MainCamera"));
+		} }
+
+		public Vector3 WorldToScreenPoint (Vector3 p) {
+			Vector3 d = p - transform.position;
+			float scale = Screen.height / (2 * orthographicSize);
+			return new Vector3 (Screen.width / 2f + Vector3.Dot (d, transform.right) * scale,
+				Screen.height / 2f + Vector3.Dot (d, transform.up) * scale, Vector3.Dot (d, transform.forward));
+		}
+	}
+
+	public class Material : Object {
+		public Color color = Color.white;
+		public Material (string name) { this.name = name; }
+		public Material (Material source) { name = source.name; color = source.color; }
+	}
+
+	public class Renderer : Component {
+		public bool enabled = true;
+		public Material sharedMaterial;
+		[NonSerialized] Material own;
+		public Material material {
+			get {
+				if (own == null) own = sharedMaterial = sharedMaterial == null ? new Material ("Default") : new Material (sharedMaterial) { name = sharedMaterial.name + " (Instance)" };
+				return own;
+			}
+			set { own = sharedMaterial = value; }
+		}
+	}
+
+	public class MeshRenderer : Renderer { }
+
+	public class SpriteRenderer : Renderer {
+		public Sprite sprite;
+		public Color color = Color.white;
+		public int sortingOrder;
+	}
+
+	public class Sprite : Object {
+		public Sprite () { }
+		public Sprite (string name) { this.name = name; }
+	}
+
+	public class TextAsset : Object {
+		public byte[] bytes { get; private set; }
+		public string text { get { return Encoding.UTF8.GetString (bytes).TrimStart ('\uFEFF'); } }
+		public TextAsset () : this ("") { }
+		public TextAsset (string text) { bytes = Encoding.UTF8.GetBytes (text); }
+		public TextAsset (byte[] bytes) { this.bytes = bytes; }
+	}
+
+	public class AudioClip : Object {
+		public AudioClip () { }
+		public AudioClip (string name) { this.name = name; }
+	}
+
+	public class AudioSource : Behaviour {
+		public AudioClip clip;
+		public float volume = 1, pitch = 1;
+		public bool isPlaying { get; private set; }
+		public void Play () { isPlaying = true; }
+		public void Stop () { isPlaying = false; }
+	}
+
+	public static class AudioListener {
+		public static float volume = 1;
+	}
+
+	// state kept, nothing animated
+	public class Animator : Behaviour {
+		[NonSerialized] public Dictionary<string, object> parameters = new Dictionary<string, object> ();
+		public string state;
+		public void Play (string stateName, int layer = -1, float normalizedTime = 0) { state = stateName; }
+		public void SetBool (string id, bool value) { parameters [id] = value; }
+		public void SetTrigger (string id) { parameters [id] = true; }
+	}
+}
