@@ -17,7 +17,7 @@ public static class Look {
 		}
 		GameObject selected = EventSystem.current != null ? EventSystem.current.currentSelectedGameObject : null;
 		List (Object.FindObjectsOfType<MenuFade> (), "menus", m => m.name);
-		List (Object.FindObjectsOfType<Text> ().Where (t => t.text != "" && !t.transform.parent.GetComponent<Button> ()), "texts", t => t.name + " \"" + t.text + "\"");
+		List (Object.FindObjectsOfType<Text> ().Where (t => t.text != "" && !(t.transform.parent && t.transform.parent.GetComponent<Button> ())), "texts", t => t.name + " \"" + t.text + "\"");
 		List (Object.FindObjectsOfType<Image> ().Where (i => i.sprite != null && !i.GetComponent<Button> ()), "images", i => i.name + "=" + i.sprite.name);
 		List (Object.FindObjectsOfType<InputField> (), "fields", f => f.name + "=\"" + f.text + "\"");
 		List (Object.FindObjectsOfType<Slider> (), "sliders", s => s.name + "=" + s.value);

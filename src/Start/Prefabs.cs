@@ -86,6 +86,7 @@ public static partial class Prefabs {
 		lower.beamDown = beamDown;
 		SkillRaiseBridge bridge = orion.gameObject.AddComponent<SkillRaiseBridge> ();
 		bridge.beamUp = beamUp;
+		bridge.maxCharge = 2;
 		Skills (orion, lower, bridge);
 
 		Enemy<AISentry> ("Sentry", 0, 2);

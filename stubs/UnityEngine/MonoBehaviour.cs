@@ -10,7 +10,7 @@ namespace UnityEngine {
 		[NonSerialized] internal List<Coroutine> coroutines = new List<Coroutine> ();
 
 		public Coroutine StartCoroutine (IEnumerator routine) {
-			if (!gameObject.activeInHierarchy) {
+			if (!this || !gameObject.activeInHierarchy) {
 				Debug.LogError ("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
 				return null;
 			}

@@ -38,7 +38,7 @@ public class TileMain : MonoBehaviour {
 
 	void ApplyType () {
 		string type = tileModel.Type;
-		tileRenderer.material = MapMain.Instance.tileMaterials [type];
+		tileRenderer.material = new Material (MapMain.Instance.tileMaterials [type]);
 		tileModel.CanElevate (Array.IndexOf (TileModel.UnelevatableTiles, type) < 0);
 		tileModel.CanFall (Array.IndexOf (TileModel.InfallableTiles, type) < 0);
 		tileModel.CanTraverse (Array.IndexOf (TileModel.ImpassableTiles, type) < 0);
@@ -142,6 +142,7 @@ public class TileMain : MonoBehaviour {
 	public void StopFalling () {
 		body.isKinematic = true;
 		body.useGravity = false;
+		body.velocity = Vector3.zero;
 	}
 
 	public void RaiseForBridge (TileMain groundZero) {
