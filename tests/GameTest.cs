@@ -1,18 +1,16 @@
 using System;
 using System.IO;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
 
-// Every test starts here: a fresh engine, the scripts' statics it relies on, an empty PlayerPrefs folder, the repo's data.
-public abstract class GameTest {
+// Every test starts here: a fresh engine, the scripts' statics it relies on, an empty PlayerPrefs folder,
+// the game data (src/Assets/Resources, copied beside the tests at build).
+public abstract class GameTest : IDisposable {
 
-	static readonly string Assets = Path.GetFullPath (Path.Combine (Here (), "..", "..", "src", "Assets"));
+	static readonly string Assets = Path.Combine (AppContext.BaseDirectory, "Assets");
 	protected readonly string Temp = Directory.CreateTempSubdirectory ("tiledrop-test").FullName;
-
-	static string Here ([CallerFilePath] string file = "") { return file; }
 
 	protected GameTest () {
 		Program.Setup ();
@@ -24,6 +22,8 @@ public abstract class GameTest {
 		Environment.SetEnvironmentVariable ("TILEDROP_PERSISTENT_PATH", Temp);
 		Environment.SetEnvironmentVariable ("TILEDROP_DATA_PATH", Assets);
 	}
+
+	public void Dispose () { Directory.Delete (Temp, true); }
 
 	// for tests that write maps: a temp copy of the game data; returns its maps folder
 	protected string CopyData () {

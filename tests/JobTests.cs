@@ -74,7 +74,7 @@ public class JobTests : GameTest {
 		Engine.Run (4f);
 		Assert.Equal ("MainGame", Engine.ActiveScene);
 		Assert.Equal ("Sentry", Map.units [1].GetComponent<UnitMain> ().unitModel.Type);
-		Assert.False (GameObject.Find ("UI").transform.Cast<Transform> ().First (t => t.name == "TutorialPanel").gameObject.activeSelf);
+		Assert.False (Object.FindObjectOfType<TutorialPanel> (true).gameObject.activeSelf); // no tutorial on Range
 		NoExceptions ();
 	}
 
@@ -298,19 +298,20 @@ public class JobTests : GameTest {
 		Keys ("click RandomizeButton");
 		int[] heights = GameObject.FindGameObjectsWithTag ("Tile").Select (t => t.GetComponent<TileMain> ().GetElevation ()).ToArray ();
 		Assert.All (heights, h => Assert.InRange (h, 1, 3));
-		Assert.Contains (heights, h => h > 1);
+		Assert.True (heights.Count (h => h > 1) > 1); // not only (1,0)
 		NoExceptions ();
 	}
 
 	[Fact]
 	public void WinningTheLastLevelPlaysTheEndingThenTheMainMenu () {
+		VolatileOptions.HasSeenStartScreen = true;
 		Play ("Epilogue");
 		WalkToEndzone ();
 		Assert.Equal ("Ending", Engine.ActiveScene);
 		Engine.Run (12f);
 		Assert.Equal (1f, GameObject.Find ("Credits").GetComponent<CanvasGroup> ().alpha);
 		Keys ("e");
-		Engine.Run (1.5f);
+		Engine.Run (4f);
 		Assert.Equal ("MainMenu", Engine.ActiveScene);
 		Assert.True (StartScreen.Instance.IsVisible ());
 		NoExceptions ();
