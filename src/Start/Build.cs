@@ -7,9 +7,7 @@ public static class Build {
 
 	public static GameObject Object (string name, Transform parent = null) {
 		GameObject go = new GameObject (name);
-		if (parent != null) {
-			go.transform.SetParent (parent, false);
-		}
+		go.transform.SetParent (parent, false);
 		return go;
 	}
 

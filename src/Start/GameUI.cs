@@ -8,13 +8,10 @@ public static partial class Prefabs {
 
 	public static void RegisterGameUI () {
 		Engine.BuildAssets (() => {
-			PauseMenu = Build.Object ("PauseMenu");
+			Transform group;
+			PauseMenu = Menu ("PauseMenu", out group);
+			PauseMenu.GetComponent<Image> ().color = new Color (0f, 0f, 0f, 0.6f);
 			global::PauseMenu menu = PauseMenu.AddComponent<global::PauseMenu> ();
-			MenuFade fade = PauseMenu.AddComponent<MenuFade> ();
-			fade.Background = PauseMenu.AddComponent<Image> ();
-			fade.Background.color = new Color (0f, 0f, 0f, 0.6f);
-			fade.Group = Build.Add<CanvasGroup> ("PauseButtons", PauseMenu.transform);
-			Transform group = fade.Group.transform;
 			menu.ControlsButton = Build.Button ("ControlsButton", group, menu, m => m.ControlsPressed ());
 			menu.MainMenuButton = Build.Button ("MainMenuButton", group, menu, m => m.MainMenuPressed ());
 			menu.RestartButton = Build.Button ("RestartButton", group, menu, m => m.RestartPressed ());
@@ -60,10 +57,8 @@ public static partial class Scenes {
 
 		GameOverMenu gameOver = main.gameOverMenu = Build.Add<GameOverMenu> ("GameOverMenu", ui);
 		gameOver.titleImage = Build.Image ("GameOverTitle", gameOver.transform);
-		gameOver.victoryBanner = new Sprite ();
-		gameOver.victoryBanner.name = "Victory";
-		gameOver.defeatBanner = new Sprite ();
-		gameOver.defeatBanner.name = "Defeat";
+		gameOver.victoryBanner = Prefabs.Art ("Victory");
+		gameOver.defeatBanner = Prefabs.Art ("Defeat");
 		gameOver.continueButton = Build.Button ("ContinueButton", gameOver.transform, gameOver, g => g.ContinuePressed ());
 		gameOver.restartButton = Build.Button ("RestartButton", gameOver.transform, gameOver, g => g.RestartPressed ());
 		gameOver.skipButton = Build.Button ("SkipButton", gameOver.transform, gameOver, g => g.SkipPressed ());

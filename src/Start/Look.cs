@@ -58,25 +58,21 @@ public static class Look {
 
 	// active, and no group around it faded out
 	static bool Shown (Component c) {
-		if (!c.gameObject.activeInHierarchy) {
-			return false;
-		}
+		return c.gameObject.activeInHierarchy && NoGroup (c, g => g.alpha == 0);
+	}
+
+	public static bool Usable (Button button) {
+		return button.interactable && NoGroup (button, g => !g.interactable);
+	}
+
+	// no CanvasGroup on c or above it for which `off` holds
+	static bool NoGroup (Component c, Func<CanvasGroup, bool> off) {
 		for (Transform t = c.transform; t != null; t = t.parent) {
 			CanvasGroup group = t.GetComponent<CanvasGroup> ();
-			if (group != null && group.alpha == 0) {
+			if (group != null && off (group)) {
 				return false;
 			}
 		}
 		return true;
-	}
-
-	public static bool Usable (Button button) {
-		for (Transform t = button.transform; t != null; t = t.parent) {
-			CanvasGroup group = t.GetComponent<CanvasGroup> ();
-			if (group != null && !group.interactable) {
-				return false;
-			}
-		}
-		return button.interactable;
 	}
 }

@@ -6,13 +6,14 @@ using UnityEngine.UI;
 public static partial class Prefabs {
 
 	public static GameObject ConfirmDialog, Controls, SettingsMenu, Credits, Cursor, EditorCursor, Projectile;
+	static string[] Tilesets = { "Default", "Green", "Teal", "BlackWhite" };
 
 	public static void Register () {
 		Engine.BuildAssets (Menus);
 		RegisterTiles ();
 		RegisterGameUI ();
 		Engine.BuildAssets (Units);
-		foreach (string theme in new string[] { "Default", "Green", "Teal", "BlackWhite" })
+		foreach (string theme in Tilesets)
 			Resources.Register ("Music/CPTTheme_" + theme, new AudioClip { name = theme });
 		foreach (string level in LevelManager.Levels)
 			Resources.Register ("MapPreviews/" + level + "Preview", Art (level));

@@ -44,17 +44,15 @@ public static class Program {
 			break;
 		case "click":
 			if (words.Length == 1) {
-				Input.SetMouseButton (0, true);
-				Engine.Frame ();
-				Input.SetMouseButton (0, false);
-			} else {
-				Button button = UnityEngine.Object.FindObjectsOfType<Button> ().LastOrDefault (b => b.name == words [1] && Look.Usable (b) && b.gameObject.activeInHierarchy);
-				if (button == null) {
-					Console.WriteLine ("no active button " + words [1]);
-					return;
-				}
-				button.onClick.Invoke ();
+				Press (KeyCode.Mouse0);
+				break;
 			}
+			Button button = UnityEngine.Object.FindObjectsOfType<Button> ().LastOrDefault (b => b.name == words [1] && Look.Usable (b) && b.gameObject.activeInHierarchy);
+			if (button == null) {
+				Console.WriteLine ("no active button " + words [1]);
+				return;
+			}
+			button.onClick.Invoke ();
 			Engine.Run (0.25f);
 			break;
 		case "type":
@@ -72,12 +70,17 @@ public static class Program {
 					Console.WriteLine ("unknown key " + word);
 					continue;
 				}
-				Input.SetKey (key, true);
-				Engine.Frame ();
-				Input.SetKey (key, false);
-				Engine.Run (0.25f);
+				Press (key);
 			}
 			break;
 		}
+	}
+
+	// held one frame, then 0.25 s of frames
+	static void Press (KeyCode key) {
+		Input.SetKey (key, true);
+		Engine.Frame ();
+		Input.SetKey (key, false);
+		Engine.Run (0.25f);
 	}
 }

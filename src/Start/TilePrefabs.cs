@@ -30,7 +30,7 @@ public static partial class Prefabs {
 			}
 
 			GameObject environment = Environment ();
-			foreach (string tileset in new string[] { "Default", "Green", "Teal", "BlackWhite" }) {
+			foreach (string tileset in Tilesets) {
 				Resources.Register ("Tilesets/" + tileset + "/Environment", environment);
 				Resources.Register ("Tilesets/" + tileset + "/TileShadow", new Sprite ());
 				foreach (string type in TileModel.TileTypes) {

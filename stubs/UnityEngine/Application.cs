@@ -31,7 +31,7 @@ namespace UnityEngine {
 		public static AsyncOperation LoadLevelAsync (string name) {
 			AsyncOperation op = new AsyncOperation ();
 			if (!SceneManagement.SceneManager.builders.ContainsKey (name)) {
-				Debug.LogError ("Scene '" + name + "' couldn't be loaded because it has not been registered");
+				Debug.Log ("Scene '" + name + "' couldn't be loaded because it has not been registered");
 				return op;
 			}
 			Engine.pendingLoad = name;
@@ -47,7 +47,6 @@ namespace UnityEngine {
 		public static void Register (string path, Object asset) { registered [path] = asset; }
 
 		public static Object Load (string path) { return Load (path, typeof (Object)); }
-		public static T Load<T> (string path) where T : Object { return (T)Load (path, typeof (T)); }
 		public static Object Load (string path, Type type) {
 			Object found;
 			if (!registered.TryGetValue (path, out found)) {
@@ -56,9 +55,8 @@ namespace UnityEngine {
 			}
 			return found != null && type.IsInstanceOfType (found) ? found : null;
 		}
-		public static ResourceRequest LoadAsync<T> (string path) where T : Object { return LoadAsync (path, typeof (T)); }
-		public static ResourceRequest LoadAsync (string path, Type type) {
-			return new ResourceRequest { asset = Load (path, type), isDone = true };
+		public static ResourceRequest LoadAsync<T> (string path) where T : Object {
+			return new ResourceRequest { asset = Load (path, typeof (T)), isDone = true };
 		}
 	}
 

@@ -11,12 +11,7 @@ namespace UnityEngine {
 	internal static class Clone {
 
 		internal static Object Of (Object original, Tuple<Vector3, Quaternion> place) {
-			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-			if (source == null) {
-				Object copy = (Object)typeof (object).GetMethod ("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke (original, null);
-				copy.name = original.name + "(Clone)";
-				return copy;
-			}
+			GameObject source = original as GameObject ?? ((Component)original).gameObject;
 			var map = new Dictionary<Object, Object> ();
 			GameObject root = Copy (source.transform, null, map);
 			root.name = source.name + "(Clone)";

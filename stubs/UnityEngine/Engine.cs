@@ -141,10 +141,15 @@ namespace UnityEngine {
 			if (m == null) return;
 			try {
 				object r = m.Invoke (b, arg == null ? null : new [] { arg });
-				if (r is System.Collections.IEnumerator && b.gameObject.activeInHierarchy) b.StartCoroutine ((System.Collections.IEnumerator)r);
+				if (r is System.Collections.IEnumerator e && b.gameObject.activeInHierarchy) b.StartCoroutine (e);
 			} catch (TargetInvocationException e) {
 				Debug.LogException (e.InnerException);
 			}
+		}
+
+		static void Gone (Component c) {
+			c.destroyed = true;
+			(c as MonoBehaviour)?.StopAllCoroutines ();
 		}
 
 		internal static void DestroyNow (Object obj) {
@@ -152,18 +157,14 @@ namespace UnityEngine {
 			GameObject g = obj as GameObject;
 			if (g == null) {
 				Component c = (Component)obj;
-				c.destroyed = true;
-				if (c is MonoBehaviour) ((MonoBehaviour)c).StopAllCoroutines ();
+				Gone (c);
 				c.gameObject.components.Remove (c);
 				return;
 			}
 			foreach (Transform t in g.transform.Tree ().ToArray ()) {
 				t.gameObject.destroyed = true;
 				objects.Remove (t.gameObject);
-				foreach (Component c in t.gameObject.components) {
-					c.destroyed = true;
-					if (c is MonoBehaviour) ((MonoBehaviour)c).StopAllCoroutines ();
-				}
+				foreach (Component c in t.gameObject.components) Gone (c);
 			}
 			if (g.transform.parent != null) g.transform.parent.children.Remove (g.transform);
 		}
@@ -181,8 +182,6 @@ namespace UnityEngine {
 			Console.WriteLine (text);
 		}
 		public static void Log (object message) { Add (message == null ? "Null" : message.ToString ()); }
-		public static void LogWarning (object message) { Log (message); }
-		public static void LogError (object message) { Log (message); }
 		public static void LogException (Exception e) {
 			Engine.ExceptionCount++;
 			Add (e.ToString ());

@@ -11,9 +11,7 @@ namespace UnityEngine {
 		bool active = true;
 		public string tag = "Untagged";
 		public Transform transform { get; private set; }
-		public GameObject gameObject { get { return this; } }
 
-		public GameObject () : this ("New Game Object") { }
 		public GameObject (string name) {
 			this.name = name;
 			isAsset = Engine.buildingAssets;
@@ -27,11 +25,10 @@ namespace UnityEngine {
 			components.Add (c);
 		}
 
-		public T AddComponent<T> () where T : Component { return (T)AddComponent (typeof (T)); }
-		public Component AddComponent (Type type) {
-			Component c = (Component)Activator.CreateInstance (type);
+		public T AddComponent<T> () where T : Component {
+			T c = Activator.CreateInstance<T> ();
 			Attach (c);
-			if (c is MonoBehaviour && activeInHierarchy) Engine.Awake ((MonoBehaviour)c);
+			if (c is MonoBehaviour b && activeInHierarchy) Engine.Awake (b);
 			return c;
 		}
 
@@ -46,7 +43,6 @@ namespace UnityEngine {
 			active = value;
 			if (was != activeInHierarchy) Engine.ActivationChanged (this);
 		}
-		public bool CompareTag (string t) { return tag == t; }
 
 		public static GameObject Find (string name) {
 			return Engine.SceneObjects ().FirstOrDefault (g => g.name == name && g.activeInHierarchy);

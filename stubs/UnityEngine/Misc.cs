@@ -7,40 +7,29 @@ using System.Text;
 namespace UnityEngine {
 
 	public enum KeyCode {
-		None, Backspace, Tab, Return, Escape, Space, Delete,
-		Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+		None, Escape,
 		A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow, DownArrow, RightArrow, LeftArrow,
-		RightShift, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
-		Mouse0, Mouse1, Mouse2
+		UpArrow, DownArrow, RightArrow, LeftArrow, Mouse0
 	}
 
 	public static class Input {
-		static HashSet<KeyCode> held = new HashSet<KeyCode> (), was = new HashSet<KeyCode> (), down = new HashSet<KeyCode> (), up = new HashSet<KeyCode> ();
-		static Vector3? mouse;
+		static HashSet<KeyCode> held = new HashSet<KeyCode> (), was = new HashSet<KeyCode> (), down = new HashSet<KeyCode> ();
 
 		public static void SetKey (KeyCode key, bool isDown) { if (isDown) held.Add (key); else held.Remove (key); }
-		public static void SetMouseButton (int button, bool isDown) { SetKey (KeyCode.Mouse0 + button, isDown); }
-		public static Vector3 mousePosition {
-			get { return mouse ?? new Vector3 (Screen.width / 2, Screen.height / 2, 0); }
-			set { mouse = value; }
-		}
+		public static Vector3 mousePosition { get { return new Vector3 (Screen.width / 2, Screen.height / 2, 0); } }
 
 		public static bool GetKey (KeyCode key) { return held.Contains (key); }
 		public static bool GetKeyDown (KeyCode key) { return down.Contains (key); }
-		public static bool GetKeyUp (KeyCode key) { return up.Contains (key); }
 		public static bool GetMouseButtonDown (int button) { return GetKeyDown (KeyCode.Mouse0 + button); }
 
 		internal static void Edges () {
 			down = new HashSet<KeyCode> (held.Except (was));
-			up = new HashSet<KeyCode> (was.Except (held));
 			was = new HashSet<KeyCode> (held);
 		}
 		internal static void Reset () {
 			held.Clear ();
 			Edges ();
 			Edges ();
-			mouse = null;
 		}
 	}
 
@@ -91,30 +80,20 @@ namespace UnityEngine {
 		public int sortingOrder;
 	}
 
-	public class Sprite : Object {
-		public Sprite () { }
-		public Sprite (string name) { this.name = name; }
-	}
+	public class Sprite : Object { }
 
 	public class TextAsset : Object {
 		public byte[] bytes { get; private set; }
 		public string text { get { return Encoding.UTF8.GetString (bytes).TrimStart ('\uFEFF'); } }
-		public TextAsset () : this ("") { }
-		public TextAsset (string text) { bytes = Encoding.UTF8.GetBytes (text); }
 		public TextAsset (byte[] bytes) { this.bytes = bytes; }
 	}
 
-	public class AudioClip : Object {
-		public AudioClip () { }
-		public AudioClip (string name) { this.name = name; }
-	}
+	public class AudioClip : Object { }
 
 	public class AudioSource : Behaviour {
 		public AudioClip clip;
 		public float volume = 1, pitch = 1;
-		public bool isPlaying { get; private set; }
-		public void Play () { isPlaying = true; }
-		public void Stop () { isPlaying = false; }
+		public void Play () { }
 	}
 
 	public static class AudioListener {

@@ -11,7 +11,7 @@ namespace UnityEngine {
 
 		public Coroutine StartCoroutine (IEnumerator routine) {
 			if (!this || !gameObject.activeInHierarchy) {
-				Debug.LogError ("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
+				Debug.Log ("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
 				return null;
 			}
 			Coroutine c = new Coroutine { owner = this, routine = routine };
@@ -27,14 +27,12 @@ namespace UnityEngine {
 		public void StopAllCoroutines () { foreach (Coroutine c in coroutines.ToArray ()) c.Stop (); }
 	}
 
-	public class YieldInstruction { }
-
-	public class WaitForSeconds : YieldInstruction {
+	public class WaitForSeconds {
 		internal float seconds;
 		public WaitForSeconds (float seconds) { this.seconds = seconds; }
 	}
 
-	public class AsyncOperation : YieldInstruction {
+	public class AsyncOperation {
 		public bool isDone { get; internal set; }
 	}
 
@@ -42,7 +40,7 @@ namespace UnityEngine {
 		public Object asset { get; internal set; }
 	}
 
-	public sealed class Coroutine : YieldInstruction {
+	public sealed class Coroutine {
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
 		internal bool done;
@@ -67,7 +65,7 @@ namespace UnityEngine {
 			}
 			if (done) return;
 			if (!more) {
-				Finish ();
+				Stop ();
 				if (waiter != null && !waiter.done) waiter.Step ();
 				return;
 			}
@@ -84,12 +82,10 @@ namespace UnityEngine {
 			if (y is AsyncOperation) waitOn = y;
 		}
 
-		void Finish () {
+		// a stopped coroutine's waiter stays waiting
+		internal void Stop () {
 			done = true;
 			owner.coroutines.Remove (this);
 		}
-
-		// a stopped coroutine's waiter stays waiting
-		internal void Stop () { Finish (); }
 	}
 }

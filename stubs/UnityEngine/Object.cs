@@ -1,6 +1,5 @@
 // Stands in for the Unity engine (written from this project's calls): Object, Component, Behaviour, attributes.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine {
@@ -21,17 +20,11 @@ namespace UnityEngine {
 		public override int GetHashCode () { return base.GetHashCode (); }
 		public override string ToString () { return name; }
 
-		public static Object Instantiate (Object original) { return Clone.Of (original, null); }
-		public static Object Instantiate (Object original, Vector3 position, Quaternion rotation) { return Clone.Of (original, Tuple.Create (position, rotation)); }
-		public static T Instantiate<T> (T original) where T : Object { return (T)Instantiate ((Object)original); }
-		public static T Instantiate<T> (T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate ((Object)original, position, rotation); }
+		public static T Instantiate<T> (T original) where T : Object { return (T)Clone.Of (original, null); }
+		public static T Instantiate<T> (T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Clone.Of (original, Tuple.Create (position, rotation)); }
 
-		public static void Destroy (Object obj) { Destroy (obj, 0); }
-		public static void Destroy (Object obj, float t) { if (obj) Engine.destroys.Add (Tuple.Create (obj, Time.time + t)); }
-		public static void DontDestroyOnLoad (Object obj) {
-			GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
-			if (go) go.transform.root.gameObject.kept = true;
-		}
+		public static void Destroy (Object obj, float t = 0) { if (obj) Engine.destroys.Add (Tuple.Create (obj, Time.time + t)); }
+		public static void DontDestroyOnLoad (GameObject go) { go.transform.root.gameObject.kept = true; }
 		public static T[] FindObjectsOfType<T> (bool includeInactive = false) where T : Object {
 			return Engine.SceneObjects ().Where (g => includeInactive || g.activeInHierarchy).SelectMany (g => g.components).OfType<T> ().ToArray ();
 		}
@@ -49,13 +42,11 @@ namespace UnityEngine {
 
 	public class Behaviour : Component {
 		public bool enabled = true;
-		public bool isActiveAndEnabled { get { return enabled && gameObject.activeInHierarchy; } }
 	}
 
 	[AttributeUsage (AttributeTargets.Field)] public class SerializeField : Attribute { }
 	[AttributeUsage (AttributeTargets.Field)] public class HideInInspector : Attribute { }
 	[AttributeUsage (AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute {
 		public RequireComponent (Type t) { }
-		public RequireComponent (Type t, Type t2) { }
 	}
 }

@@ -43,7 +43,7 @@ namespace UnityEngine {
 			var now = new HashSet<Tuple<BoxCollider, BoxCollider>> ();
 			foreach (BoxCollider t in boxes.Where (b => b.isTrigger)) {
 				foreach (BoxCollider o in boxes) {
-					if (o == t || o.gameObject == t.gameObject || !t.Overlaps (o)) continue;
+					if (o.gameObject == t.gameObject || !t.Overlaps (o)) continue;
 					var pair = o.isTrigger && o.GetHashCode () < t.GetHashCode () ? Tuple.Create (o, t) : Tuple.Create (t, o);
 					if (now.Add (pair) && !overlaps.Contains (pair)) {
 						Enter (t, o);

@@ -24,7 +24,6 @@ namespace UnityEngine {
 
 		public Transform parent { get { return parentTransform; } set { SetParent (value, true); } }
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
-		public void SetParent (Transform p) { SetParent (p, true); }
 		public void SetParent (Transform p, bool worldPositionStays) {
 			Vector3 world = position;
 			bool was = gameObject.activeInHierarchy;
@@ -34,8 +33,6 @@ namespace UnityEngine {
 			if (worldPositionStays) position = world;
 			if (was != gameObject.activeInHierarchy) Engine.ActivationChanged (gameObject);
 		}
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild (int i) { return children [i]; }
 		public void SetSiblingIndex (int i) {
 			List<Transform> list = parentTransform.children;
 			list.Remove (this);

@@ -1,7 +1,6 @@
 // Stands in for the Unity engine (written from this project's calls): UI (UnityEngine.UI, UnityEngine.EventSystems) and CanvasGroup.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine {
@@ -42,16 +41,13 @@ namespace UnityEngine.UI {
 		}
 
 		public class ButtonClickedEvent {
-			List<Action> calls = new List<Action> ();
 			List<Tuple<Object, Action<Object>>> persistent = new List<Tuple<Object, Action<Object>>> ();
 
-			public void AddListener (Action call) { calls.Add (call); }
 			public void AddListener<T> (T target, Action<T> call) where T : Object {
 				persistent.Add (Tuple.Create ((Object)target, (Action<Object>)(o => call ((T)o))));
 			}
 			public void Invoke () {
 				foreach (var p in persistent.ToArray ()) p.Item2 (p.Item1);
-				foreach (Action call in calls.ToArray ()) call ();
 			}
 			internal ButtonClickedEvent CopyFor (Dictionary<Object, Object> map) {
 				ButtonClickedEvent e = new ButtonClickedEvent ();
@@ -65,7 +61,7 @@ namespace UnityEngine.UI {
 namespace UnityEngine.EventSystems {
 
 	public class EventSystem : MonoBehaviour {
-		public static EventSystem current { get; set; }
+		public static EventSystem current { get; private set; }
 		GameObject selected;
 		public GameObject currentSelectedGameObject { get { return selected; } }
 		public void SetSelectedGameObject (GameObject g) { selected = g; }

@@ -3,33 +3,25 @@ using System;
 
 namespace UnityEngine {
 
-	public struct Vector2 : IEquatable<Vector2> {
+	public struct Vector2 {
 		public float x, y;
 		public Vector2 (float x, float y) { this.x = x; this.y = y; }
 		public static Vector2 zero { get { return new Vector2 (0, 0); } }
 		public float magnitude { get { return (float)Math.Sqrt (x * x + y * y); } }
-		public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
 		public static float Distance (Vector2 a, Vector2 b) { return (a - b).magnitude; }
 		public static Vector2 operator + (Vector2 a, Vector2 b) { return new Vector2 (a.x + b.x, a.y + b.y); }
 		public static Vector2 operator - (Vector2 a, Vector2 b) { return new Vector2 (a.x - b.x, a.y - b.y); }
-		public static Vector2 operator - (Vector2 a) { return new Vector2 (-a.x, -a.y); }
 		public static Vector2 operator * (Vector2 a, float d) { return new Vector2 (a.x * d, a.y * d); }
-		public static Vector2 operator * (float d, Vector2 a) { return a * d; }
-		public static Vector2 operator / (Vector2 a, float d) { return new Vector2 (a.x / d, a.y / d); }
 		public static bool operator == (Vector2 a, Vector2 b) { return a.x == b.x && a.y == b.y; }
 		public static bool operator != (Vector2 a, Vector2 b) { return !(a == b); }
-		public static implicit operator Vector3 (Vector2 v) { return new Vector3 (v.x, v.y, 0); }
-		public static implicit operator Vector2 (Vector3 v) { return new Vector2 (v.x, v.y); }
-		public bool Equals (Vector2 o) { return this == o; }
 		public override bool Equals (object o) { return o is Vector2 && this == (Vector2)o; }
 		public override int GetHashCode () { return HashCode.Combine (x, y); }
 		public override string ToString () { return string.Format ("({0:F1}, {1:F1})", x, y); }
 	}
 
-	public struct Vector3 : IEquatable<Vector3> {
+	public struct Vector3 {
 		public float x, y, z;
 		public Vector3 (float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3 (float x, float y) : this (x, y, 0) { }
 		public static Vector3 zero { get { return new Vector3 (0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3 (1, 1, 1); } }
 		public static Vector3 up { get { return new Vector3 (0, 1, 0); } }
@@ -51,11 +43,9 @@ namespace UnityEngine {
 		public static Vector3 operator - (Vector3 a, Vector3 b) { return new Vector3 (a.x - b.x, a.y - b.y, a.z - b.z); }
 		public static Vector3 operator - (Vector3 a) { return new Vector3 (-a.x, -a.y, -a.z); }
 		public static Vector3 operator * (Vector3 a, float d) { return new Vector3 (a.x * d, a.y * d, a.z * d); }
-		public static Vector3 operator * (float d, Vector3 a) { return a * d; }
 		public static Vector3 operator / (Vector3 a, float d) { return new Vector3 (a.x / d, a.y / d, a.z / d); }
 		public static bool operator == (Vector3 a, Vector3 b) { return a.x == b.x && a.y == b.y && a.z == b.z; }
 		public static bool operator != (Vector3 a, Vector3 b) { return !(a == b); }
-		public bool Equals (Vector3 o) { return this == o; }
 		public override bool Equals (object o) { return o is Vector3 && this == (Vector3)o; }
 		public override int GetHashCode () { return HashCode.Combine (x, y, z); }
 		public override string ToString () { return string.Format ("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
@@ -71,12 +61,11 @@ namespace UnityEngine {
 		}
 		// rotation about z, then x, then y (degrees)
 		public static Quaternion Euler (Vector3 e) { return Axis (Vector3.up, e.y) * Axis (Vector3.right, e.x) * Axis (Vector3.forward, e.z); }
-		public static Quaternion Euler (float x, float y, float z) { return Euler (new Vector3 (x, y, z)); }
 		public static Quaternion LookRotation (Vector3 forward) {
 			Vector3 f = forward.normalized;
 			float yaw = (float)Math.Atan2 (f.x, f.z) * Mathf.Rad2Deg;
 			float pitch = -(float)Math.Asin (Mathf.Clamp (f.y, -1, 1)) * Mathf.Rad2Deg;
-			return Euler (pitch, yaw, 0);
+			return Euler (new Vector3 (pitch, yaw, 0));
 		}
 		public static Quaternion operator * (Quaternion a, Quaternion b) {
 			return new Quaternion (
@@ -95,13 +84,8 @@ namespace UnityEngine {
 	public struct Color {
 		public float r, g, b, a;
 		public Color (float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-		public Color (float r, float g, float b) : this (r, g, b, 1) { }
 		public static Color white { get { return new Color (1, 1, 1, 1); } }
 		public static Color operator + (Color a, Color b) { return new Color (a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a); }
-		public static bool operator == (Color a, Color b) { return a.r == b.r && a.g == b.g && a.b == b.b && a.a == b.a; }
-		public static bool operator != (Color a, Color b) { return !(a == b); }
-		public override bool Equals (object o) { return o is Color && this == (Color)o; }
-		public override int GetHashCode () { return HashCode.Combine (r, g, b, a); }
 		public override string ToString () { return string.Format ("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
 	}
 
