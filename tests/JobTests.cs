@@ -186,6 +186,20 @@ public class JobTests : GameTest {
 	}
 
 	[Fact]
+	public void ContinuingAfterAWinLeavesTheMenuOnTheLevelPlayed () {
+		Play ("Tutorial1");
+		WalkToEndzone ();
+		Keys ("e"); // Continue: Range
+		Engine.Run (5f);
+		Assert.Equal ("Range", VolatileOptions.MapName);
+		Keys ("escape a e d e"); // pause, Main Menu, Yes
+		Engine.Run (1f);
+		Assert.Equal ("MainMenu", Engine.ActiveScene);
+		Assert.Equal ("Range", MainMenu.Instance.MapPreview.sprite.name); // not the locked RaisePath
+		NoExceptions ();
+	}
+
+	[Fact]
 	public void Defeat () {
 		string maps = CopyData ();
 		File.WriteAllText (Path.Combine (maps, "Weak.xml"), File.ReadAllText (Path.Combine (maps, "Range.xml")).Replace ("<HP>7</HP>", "<HP>1</HP>"));

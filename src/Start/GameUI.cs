@@ -14,6 +14,7 @@ public static partial class Prefabs {
 			global::PauseMenu menu = PauseMenu.AddComponent<global::PauseMenu> ();
 			menu.ControlsButton = Build.Button ("ControlsButton", group, menu, m => m.ControlsPressed ());
 			menu.MainMenuButton = Build.Button ("MainMenuButton", group, menu, m => m.MainMenuPressed ());
+			menu.MainMenuButton.gameObject.SetActive (false); // PauseMenu.Start shows it outside the demo
 			menu.RestartButton = Build.Button ("RestartButton", group, menu, m => m.RestartPressed ());
 			menu.SkipButton = Build.Button ("SkipButton", group, menu, m => m.SkipPressed ());
 			Build.Button ("CloseButton", group, menu, m => m.CloseMenuPressed ());

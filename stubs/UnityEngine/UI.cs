@@ -46,8 +46,11 @@ namespace UnityEngine.UI {
 			public void AddListener<T> (T target, Action<T> call) where T : Object {
 				persistent.Add (Tuple.Create ((Object)target, (Action<Object>)(o => call ((T)o))));
 			}
+			// a listener's exception is logged and the others still run, as the EventSystem does
 			public void Invoke () {
-				foreach (var p in persistent.ToArray ()) p.Item2 (p.Item1);
+				foreach (var p in persistent.ToArray ()) {
+					try { p.Item2 (p.Item1); } catch (Exception e) { Debug.LogException (e); }
+				}
 			}
 			internal ButtonClickedEvent CopyFor (Dictionary<Object, Object> map) {
 				ButtonClickedEvent e = new ButtonClickedEvent ();

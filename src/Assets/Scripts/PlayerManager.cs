@@ -23,6 +23,8 @@ public class PlayerManager : MonoBehaviour {
 		currentPlayerIndex = 0;
 		gameOver = false;
 		aiTurn = false;
+		// the main menu shows a just unlocked level only when it follows that win
+		VolatileOptions.JustUnlockedMap = false;
 	}
 
 	public void AssignUnit (GameObject unit) {
