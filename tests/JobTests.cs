@@ -131,8 +131,9 @@ public class JobTests : GameTest {
 		Keys ("s e e"); // aim again and fire at Orion's own tile
 		Assert.True (Logged ("Tile is not in range!"));
 		Keys ("w d e"); // (1,1), two tiles away
-		Engine.Run (4f);
+		Engine.Run (5f); // the tile falls to the death pit before the skill is over
 		Assert.Equal (0, Orion.PrimarySkill.charge);
+		Assert.All (UIMain.Instance.persistentUnitPanel.PrimaryCharge.ChargeLevels, l => Assert.Equal (0f, l.color.a)); // the panel follows the spent charge
 		Assert.Equal ("Empty", Tile (1, 1).GetTileType ());
 		Assert.Equal ("Tile", Tile (0, 1).GetTileType ());
 		NoExceptions ();
@@ -149,6 +150,7 @@ public class JobTests : GameTest {
 		Assert.Equal (TileMain.ElevPerStep, Tile (2, 2).transform.position.y, 3);
 		Assert.Equal ("Empty", Tile (1, 2).GetTileType ());
 		Assert.Equal (0, Orion.SecondarySkill.charge);
+		Assert.Equal ("0", Text ("SecondaryChargeText"));
 		Assert.Empty (GameObject.FindGameObjectsWithTag ("HoloTile"));
 		NoExceptions ();
 	}

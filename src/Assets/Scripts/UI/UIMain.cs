@@ -67,6 +67,7 @@ public class UIMain : MonoBehaviour {
 	}
 
 	public void DisplayUnitPanel (GameObject unit) {
+		persistentUnitPanel.Refresh ();
 		if (unit == null) {
 			unitPanel.HideUnit ();
 		} else {
