@@ -155,6 +155,53 @@ public class JobTests : GameTest {
 		NoExceptions ();
 	}
 
+	// on Classic, from Orion at (0,0): the Walker (2,1), the Chaser (1,4), the Sentry (3,3), the Patroller (4,2)
+	[Fact]
+	public void CyclingUnitsAndMovingTheCamera () {
+		Play ("Classic");
+		Transform camera = Camera.main.transform;
+		Vector3 atOrion = camera.position;
+		Keys ("e r"); // with the actions panel open, R goes to the nearest unit
+		Engine.Run (1f);
+		Assert.Equal (new Vector2 (2, 1), Map.cursor.GetComponent<UnitMain> ().GetIndex ());
+		Assert.True (Vector3.Distance (atOrion + new Vector3 (2, 0, 1), camera.position) < 0.001f);
+		Assert.False (UIMain.Instance.actionsPanel.activeSelf);
+		Keys ("r r f");
+		Assert.Equal (new Vector2 (1, 4), Map.cursor.GetComponent<UnitMain> ().GetIndex ());
+		Keys ("q"); // back to Orion, with his actions
+		Engine.Run (1f);
+		Assert.Equal (Vector2.zero, Map.cursor.GetComponent<UnitMain> ().GetIndex ());
+		Assert.True (UIMain.Instance.actionsPanel.activeSelf);
+		Assert.True (Vector3.Distance (atOrion, camera.position) < 0.001f);
+		Hold (KeyCode.UpArrow, 2f); // screen up, kept over the 6×6 map
+		Assert.True (Vector3.Distance (atOrion + new Vector3 (5, 0, 5), camera.position) < 0.001f);
+		Hold (KeyCode.Y, 1f);
+		Assert.Equal (3f, Camera.main.orthographicSize);
+		Hold (KeyCode.H, 3f);
+		Assert.Equal (10f, Camera.main.orthographicSize);
+		NoExceptions ();
+	}
+
+	static void Hold (KeyCode key, float seconds) {
+		Input.SetKey (key, true);
+		Engine.Run (seconds);
+		Input.SetKey (key, false);
+	}
+
+	[Fact]
+	public void DebugTools () {
+		Load ("Debug", 3.5f);
+		Keys ("e q w uparrow");
+		Assert.True (Logged ("Action1 pressed") && Logged ("Action2 pressed") && Logged ("DPadUp pressed") && Logged ("RightStickY pressed"));
+		Image flash = UIMain.Instance.flashImage;
+		for (int frame = 0; frame < 150 && flash.color.a == 0; frame++) {
+			Engine.Frame ();
+		}
+		Assert.True (flash.color.a > 0); // ProjectileTest's shot hit Orion
+		Assert.Equal (Orion.transform.position, Object.FindObjectOfType<Projectile> ().transform.position);
+		NoExceptions ();
+	}
+
 	[Fact]
 	public void EnemyTurn () {
 		Play ("Range");
