@@ -161,16 +161,17 @@ public class JobTests : GameTest {
 		Play ("Classic");
 		Transform camera = Camera.main.transform;
 		Vector3 atOrion = camera.position;
+		UnitMain cursor = Map.cursor.GetComponent<UnitMain> ();
 		Keys ("e r"); // with the actions panel open, R goes to the nearest unit
 		Engine.Run (1f);
-		Assert.Equal (new Vector2 (2, 1), Map.cursor.GetComponent<UnitMain> ().GetIndex ());
+		Assert.Equal (new Vector2 (2, 1), cursor.GetIndex ());
 		Assert.True (Vector3.Distance (atOrion + new Vector3 (2, 0, 1), camera.position) < 0.001f);
 		Assert.False (UIMain.Instance.actionsPanel.activeSelf);
 		Keys ("r r f");
-		Assert.Equal (new Vector2 (1, 4), Map.cursor.GetComponent<UnitMain> ().GetIndex ());
+		Assert.Equal (new Vector2 (1, 4), cursor.GetIndex ());
 		Keys ("q"); // back to Orion, with his actions
 		Engine.Run (1f);
-		Assert.Equal (Vector2.zero, Map.cursor.GetComponent<UnitMain> ().GetIndex ());
+		Assert.Equal (Vector2.zero, cursor.GetIndex ());
 		Assert.True (UIMain.Instance.actionsPanel.activeSelf);
 		Assert.True (Vector3.Distance (atOrion, camera.position) < 0.001f);
 		Hold (KeyCode.UpArrow, 2f); // screen up, kept over the 6×6 map
