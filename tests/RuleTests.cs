@@ -34,6 +34,9 @@ public class RuleTests : GameTest {
 		Pathing pathing = Map.pathing;
 		Assert.Equal (new[] { D.Up, D.Up }, pathing.BestLinePatrol (Tile (2, 2).gameObject, D.Down, 2)); // (2,1) is a Block
 		Assert.Equal (new[] { D.Left, D.Down }, pathing.BestDirectPathTowardsIndex (Tile (4, 1).gameObject, Vector2.zero, 2)); // (2,1) again
+		Keys ("e e d d e"); // Orion to (2,0), on the Chaser's way
+		Engine.Run (1f);
+		Assert.Equal (new[] { D.Left, D.Down }, pathing.BestDirectPathTowardsIndex (Tile (4, 1).gameObject, Vector2.zero, 4)); // not through Orion
 		NoExceptions ();
 	}
 

@@ -309,6 +309,8 @@ public class Pathing : MonoBehaviour {
 	}
 
 	public List<Direction> BestDirectPathTowardsIndex(GameObject tile, Vector2 index, int range) {
+		playerNumber = PlayerManager.Instance.GetPlayerNumberForTile(tile);
+
 		List<Direction> bestSeq = new List<Direction>();
 		List<Direction> currentSeq = new List<Direction>();
 
