@@ -317,8 +317,8 @@ public class Pathing : MonoBehaviour {
 		GameObject currTile = tile;
 		bool rangeFound = false;
 		for (int i = 0; i < range; i++) {
-			Vector2 xzDifference = currTile.GetComponent<TileMain>().GetIndex();
-			List<Direction> directionsThatPointAtTarget = DirectionsThatPointAtIndex(xzDifference, index);
+			Vector2 currIndex = currTile.GetComponent<TileMain>().GetIndex();
+			List<Direction> directionsThatPointAtTarget = DirectionsThatPointAtIndex(currIndex, index);
 			foreach (Direction direction in directionsThatPointAtTarget) {
 				if (CanMoveInDirection(currTile, direction)) {
 					currentSeq.Add(direction);

@@ -11,9 +11,9 @@ public class EndingBeamDown : MonoBehaviour {
 
         spriteRenderer.gameObject.transform.localPosition += new Vector3(0f, distanceDown, 0f);
 
-        Vector3 targetPosition = (spriteRenderer.gameObject.transform.localPosition);
+        Vector3 startPosition = spriteRenderer.gameObject.transform.localPosition;
 
-        StartCoroutine(AnimCoroutines.TranslateLocal(spriteRenderer.gameObject.transform, targetPosition - new Vector3(0f, distanceDown, 0f), 0.5f));
+        StartCoroutine(AnimCoroutines.TranslateLocal(spriteRenderer.gameObject.transform, startPosition - new Vector3(0f, distanceDown, 0f), 0.5f));
 
         StartCoroutine(AnimCoroutines.Scale(spriteRenderer.gameObject.transform, new Vector3(1f, ySquish, 1f), 0.5f, new Action(() => {
             StartCoroutine(AnimCoroutines.Scale(spriteRenderer.gameObject.transform, new Vector3(1f, 0f, 1f), 0.5f, new Action(() => {

@@ -9,7 +9,7 @@ public class HPPanel : MonoBehaviour
   private int maxHP = 7;
   private int currentHP = 7;
 
-  private Color h = new Color(1, 1, 1, 1);
+  private Color highlightColor = new Color(1, 1, 1, 1);
 
   void Start()
   {
@@ -32,9 +32,9 @@ public class HPPanel : MonoBehaviour
     var startColor = hpBubble.color;
     hpBubble.StartCoroutine(AnimCoroutines.Color(hpBubble, startColor, 0.1f + 0.1f * delay, () =>
     {
-      hpBubble.StartCoroutine(AnimCoroutines.Color(hpBubble, new Color(h.r, h.g, h.b, hpBubble.color.a), 0.2f, () =>
+      hpBubble.StartCoroutine(AnimCoroutines.Color(hpBubble, new Color(highlightColor.r, highlightColor.g, highlightColor.b, hpBubble.color.a), 0.2f, () =>
       {
-        hpBubble.StartCoroutine(AnimCoroutines.Color(hpBubble, new Color(h.r, h.g, h.b, hpBubble.color.a), 0.1f + 0.1f * (HealthBubbles.Length - delay), () =>
+        hpBubble.StartCoroutine(AnimCoroutines.Color(hpBubble, new Color(highlightColor.r, highlightColor.g, highlightColor.b, hpBubble.color.a), 0.1f + 0.1f * (HealthBubbles.Length - delay), () =>
         {
             hpBubble.StartCoroutine(AnimCoroutines.Color(hpBubble, startColor, 1.5f));
         }));

@@ -37,14 +37,14 @@ public class PrimaryChargePanel : MonoBehaviour
 
   private void StrobeChargeLevel(Image chargeLevel, int delay, bool playSound)
   {
-    float startColor = chargeLevel.color.r;
-    chargeLevel.StartCoroutine(AnimCoroutines.Saturation(chargeLevel, startColor, 0.1f + 0.2f * delay, () =>
+    float startSaturation = chargeLevel.color.r;
+    chargeLevel.StartCoroutine(AnimCoroutines.Saturation(chargeLevel, startSaturation, 0.1f + 0.2f * delay, () =>
     {
       chargeLevel.StartCoroutine(AnimCoroutines.Saturation(chargeLevel, 1, 0.5f, () =>
       {
         chargeLevel.StartCoroutine(AnimCoroutines.Saturation(chargeLevel, 1, 0.3f, () =>
         {
-          chargeLevel.StartCoroutine(AnimCoroutines.Saturation(chargeLevel, startColor, 0.5f));
+          chargeLevel.StartCoroutine(AnimCoroutines.Saturation(chargeLevel, startSaturation, 0.5f));
         }));
       }));
     }));

@@ -47,14 +47,14 @@ public class SecondaryChargePanel : MonoBehaviour
 
   private void StrobeBubbleFull(Image bubble, int delay)
   {
-    float startColor = bubble.color.r;
-    bubble.StartCoroutine(AnimCoroutines.Saturation(bubble, startColor, 0.2f * delay, () =>
+    float startSaturation = bubble.color.r;
+    bubble.StartCoroutine(AnimCoroutines.Saturation(bubble, startSaturation, 0.2f * delay, () =>
     {
       bubble.StartCoroutine(AnimCoroutines.Saturation(bubble, 1, 0.5f, () =>
       {
         bubble.StartCoroutine(AnimCoroutines.Saturation(bubble, 1, 0.1f, () =>
         {
-          bubble.StartCoroutine(AnimCoroutines.Saturation(bubble, startColor, 0.5f));
+          bubble.StartCoroutine(AnimCoroutines.Saturation(bubble, startSaturation, 0.5f));
         }));
       }));
     }));
