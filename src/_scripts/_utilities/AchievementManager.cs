@@ -10,7 +10,7 @@ public class AchievementManager : MonoBehaviour {
 				Steamworks.SteamUserStats.SetAchievement("LEVEL_" + levelIndex + "_COMPLETE");
 			}
 
-			if (SaveDataManager.GetCompletedMaps().Length >= 21) {
+			if (SaveDataManager.GetCompletedMaps().Length >= LevelManager.Levels.Length) {
 				Steamworks.SteamUserStats.SetAchievement("ALL_LEVELS_COMPLETE");
 			}
 
@@ -30,7 +30,7 @@ public class AchievementManager : MonoBehaviour {
 				Steamworks.SteamUserStats.SetAchievement("LEVEL_" + levelIndex + "_NO_DAMAGE");
 			}
 
-			if (SaveDataManager.GetNoDamageTakenMaps().Length >= 21) {
+			if (SaveDataManager.GetNoDamageTakenMaps().Length >= LevelManager.Levels.Length) {
 				Steamworks.SteamUserStats.SetAchievement("ALL_LEVELS_NO_DAMAGE");
 			}
 
@@ -102,7 +102,7 @@ public class AchievementManager : MonoBehaviour {
 	}
 
 	private static void CheckAndroidUnlockAllCompleted() {
-		if (SaveDataManager.GetCompletedMaps().Length >= 21) {
+		if (SaveDataManager.GetCompletedMaps().Length >= LevelManager.Levels.Length) {
 			Social.ReportProgress(AndroidAllCompletedCode, 100.0f, (bool success) => {
 				// handle success or failure
 				string message = success ? "Unlocked all levels completed achievement." : "Could not unlock all levels completed achievement.";
@@ -112,7 +112,7 @@ public class AchievementManager : MonoBehaviour {
 	}
 
 	private static void CheckAndroidUnlockAllNoDamageTaken() {
-		if (SaveDataManager.GetNoDamageTakenMaps().Length >= 21) {
+		if (SaveDataManager.GetNoDamageTakenMaps().Length >= LevelManager.Levels.Length) {
 			Social.ReportProgress(AndroidAllNoDamageTakenCode, 100.0f, (bool success) => {
 				// handle success or failure
 				string message = success ? "Unlocked all levels no damage taken achievement." : "Could not unlock all levels no damage taken achievement.";
