@@ -146,7 +146,7 @@ public class UnitMain : MonoBehaviour {
     if (patroller != null) {
       patroller.PreviewMoveSkillOptions();
     } else { 
-      MapMain.Instance.pathing.PreviewAllOptions(currentTile, movementRange, PrimarySkill.range);;
+      MapMain.Instance.pathing.PreviewAllOptions(currentTile, movementRange, PrimarySkill.range);
     }    
   }
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System;
 
 public class EndingBeamDown : MonoBehaviour {
 
@@ -15,12 +14,12 @@ public class EndingBeamDown : MonoBehaviour {
 
         StartCoroutine(AnimCoroutines.TranslateLocal(spriteRenderer.gameObject.transform, startPosition - new Vector3(0f, distanceDown, 0f), 0.5f));
 
-        StartCoroutine(AnimCoroutines.Scale(spriteRenderer.gameObject.transform, new Vector3(1f, ySquish, 1f), 0.5f, new Action(() => {
-            StartCoroutine(AnimCoroutines.Scale(spriteRenderer.gameObject.transform, new Vector3(1f, 0f, 1f), 0.5f, new Action(() => {
+        StartCoroutine(AnimCoroutines.Scale(spriteRenderer.gameObject.transform, new Vector3(1f, ySquish, 1f), 0.5f, () => {
+            StartCoroutine(AnimCoroutines.Scale(spriteRenderer.gameObject.transform, new Vector3(1f, 0f, 1f), 0.5f, () => {
                 spriteRenderer.enabled = false;
-            })));
+            }));
 
-        })));
+        }));
 
         Destroy(gameObject, 3f);
     }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System;
 
 public class Projectile : MonoBehaviour {
 
@@ -33,10 +32,10 @@ public class Projectile : MonoBehaviour {
 
         afterImageOn = true;
 
-        StartCoroutine(AnimCoroutines.Translate(gameObject.transform, targetPosition, Vector3.Distance(gameObject.transform.position, targetPosition) / speed, new Action(() => {
+        StartCoroutine(AnimCoroutines.Translate(gameObject.transform, targetPosition, Vector3.Distance(gameObject.transform.position, targetPosition) / speed, () => {
             target.GetComponent<UnitMain>().TakeDamage(damage);
             afterImageOn = false;
-        })));
+        }));
 
         Destroy(gameObject, 3f);
     }

@@ -16,7 +16,7 @@ public class ConfirmDialog : MonoBehaviour
   public Sprite QuitText;
   public Sprite QuitTextGlow;
 
-  public enum Title : int
+  public enum Title
   {
     Restart,
     MainMenu,

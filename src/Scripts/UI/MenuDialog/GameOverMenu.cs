@@ -17,7 +17,7 @@ public class GameOverMenu : MonoBehaviour
   public Button mainMenuButton;
 
   enum Mode { Victory, VictoryDemo, Defeat, DefeatDemo }
-  GameOverMenu.Mode DisplayMode;
+  Mode DisplayMode;
 
   void Update()
   {
@@ -26,13 +26,13 @@ public class GameOverMenu : MonoBehaviour
       SoundSystem.PlayButtonHighlightSound();
       switch (DisplayMode)
       {
-        case GameOverMenu.Mode.Victory:
+        case Mode.Victory:
           mainMenuButton.Select(); break;
-        case GameOverMenu.Mode.VictoryDemo:
+        case Mode.VictoryDemo:
           continueButton.Select(); break;
-        case GameOverMenu.Mode.Defeat:
+        case Mode.Defeat:
           mainMenuButton.Select(); break;
-        case GameOverMenu.Mode.DefeatDemo:
+        case Mode.DefeatDemo:
           restartButton.Select(); break;
       }
     }
@@ -41,13 +41,13 @@ public class GameOverMenu : MonoBehaviour
       SoundSystem.PlayButtonHighlightSound();
       switch (DisplayMode)
       {
-        case GameOverMenu.Mode.Victory:
+        case Mode.Victory:
           continueButton.Select(); break;
-        case GameOverMenu.Mode.VictoryDemo:
+        case Mode.VictoryDemo:
           continueButton.Select(); break;
-        case GameOverMenu.Mode.Defeat:
+        case Mode.Defeat:
           restartButton.Select(); break;
-        case GameOverMenu.Mode.DefeatDemo:
+        case Mode.DefeatDemo:
           skipButton.Select(); break;
       }
     }
@@ -66,11 +66,11 @@ public class GameOverMenu : MonoBehaviour
     skipButton.gameObject.SetActive(false);
     mainMenuButton.gameObject.SetActive(true);
 
-    DisplayMode = GameOverMenu.Mode.Victory;
+    DisplayMode = Mode.Victory;
 
     if (VolatileOptions.IsDemo)
     {
-      DisplayMode = GameOverMenu.Mode.VictoryDemo;
+      DisplayMode = Mode.VictoryDemo;
 
       mainMenuButton.gameObject.SetActive(false);
       continueButton.transform.localPosition = new Vector3(0, continueButton.transform.localPosition.y, continueButton.transform.localPosition.z);
@@ -87,11 +87,11 @@ public class GameOverMenu : MonoBehaviour
     skipButton.gameObject.SetActive(false);
     mainMenuButton.gameObject.SetActive(true);
 
-    DisplayMode = GameOverMenu.Mode.Defeat;
+    DisplayMode = Mode.Defeat;
 
     if (VolatileOptions.IsDemo)
     {
-      DisplayMode = GameOverMenu.Mode.DefeatDemo;
+      DisplayMode = Mode.DefeatDemo;
 
       mainMenuButton.gameObject.SetActive(false);
       restartButton.transform.localPosition = mainMenuButton.gameObject.transform.localPosition;

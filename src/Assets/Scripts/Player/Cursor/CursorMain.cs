@@ -316,9 +316,7 @@ public class CursorMain : MonoBehaviour
 	{
 		groundZeroIndex = groundZeroUnit.GetComponent<UnitMain>().GetIndex();
 
-		System.Comparison<GameObject> c = new System.Comparison<GameObject> (CompareIndex);
-		
-		units.Sort (c);
+		units.Sort (CompareIndex);
 		return units;
 	}
 	
