@@ -65,6 +65,8 @@ public class RuleTests : GameTest {
 		Assert.Equal ("Right", map.UnitModels [3].AIOptions.TurnDirection);
 		string xml = map.AsXmlString ();
 		Assert.Equal (xml, MapModel.LoadFromText (xml).AsXmlString ());
+		map.SaveAsFile ("MyClassic"); // a fresh persistent folder: no Resources/Xml/Maps in it yet
+		Assert.Equal (xml, MapModel.LoadFromFile ("MyClassic").AsXmlString ());
 		NoExceptions ();
 	}
 }

@@ -27,6 +27,7 @@ public class MapModel {
 
 	public void SaveAsFile(string filename) {
 		XmlSerializer serializer = new XmlSerializer(typeof(MapModel));
+		Directory.CreateDirectory(Path.Combine(UnityEngine.Application.persistentDataPath, "Resources/Xml/Maps"));
 		using (FileStream stream = new FileStream(Path.Combine(UnityEngine.Application.persistentDataPath, "Resources/Xml/Maps/" + filename + ".xml"), FileMode.Create)) {
 			serializer.Serialize(stream, this);
 		}
@@ -49,9 +50,9 @@ public class MapModel {
 
 	public static MapModel LoadFromFile(string filename) {
 		XmlSerializer serializer = new XmlSerializer(typeof(MapModel));
-		UnityEngine.TextAsset asset = (UnityEngine.TextAsset)UnityEngine.Resources.Load("Xml/Maps/" + filename);
-		if (asset == null) throw new FileNotFoundException("Xml/Maps/" + filename);
-		using (MemoryStream reader = new MemoryStream(asset.bytes)) {
+		string path = Path.Combine(UnityEngine.Application.persistentDataPath, "Resources/Xml/Maps/" + filename + ".xml");
+		if (!File.Exists(path)) throw new FileNotFoundException(path);
+		using (FileStream reader = new FileStream(path, FileMode.Open)) {
 			using (var file = new XmlTextReader(reader)) {
 				file.XmlResolver = null;
 				return serializer.Deserialize(file) as MapModel;
